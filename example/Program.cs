@@ -28,7 +28,6 @@ namespace SpeechStats.Example
             // 60 s at 30 fps, with three lines of two characters.
             var mainView = new YukkuriMovieMaker.Views.MainView
             {
-                Title = "MainView",
                 DataContext = new
                 {
                     StatusBarViewModel = new { TotalTime = TimeSpan.FromSeconds(60), TotalFrame = 1800 },

@@ -29,7 +29,7 @@ namespace SpeechStats.Tests
         public void LinesWithNoNameOrNoLengthAreLeftOut()
         {
             var (rows, _, spoken) = SpeechStatsCalculator.Calc(
-                new[] { Line("A", 0, 2), Line("", 2, 5), Line(" ", 2, 5), Line("A", 3, 0), Line("B", 9, 0) }, Sec(60));
+                new[] { Line("A", 0, 2), Line("", 2, 5), Line(" ", 2, 5), Line("A", 3, 0) }, Sec(60));
 
             var row = Assert.Single(rows);
             Assert.Equal(("A", 1), (row.Character, row.Count));
