@@ -1,9 +1,6 @@
 using System;
 using System.Reflection;
 using YukkuriMovieMaker.Plugin;
-using YukkuriMovieMaker.Project;
-using YukkuriMovieMaker.Timeline;
-using SpeechStats.Logic;
 
 namespace SpeechStats
 {

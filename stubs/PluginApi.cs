@@ -44,13 +44,6 @@ namespace YukkuriMovieMaker.Project
     }
 }
 
-namespace YukkuriMovieMaker.Timeline
-{
-    public class Timeline
-    {
-    }
-}
-
 namespace YukkuriMovieMaker.Plugin
 {
     using YukkuriMovieMaker.Project;

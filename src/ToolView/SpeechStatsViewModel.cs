@@ -5,9 +5,7 @@ using System.Windows.Input;
 using YukkuriMovieMaker.Commons;
 using YukkuriMovieMaker.Plugin;
 using YukkuriMovieMaker.Project;
-using YukkuriMovieMaker.Timeline;
 using SpeechStats.Logic;
-using YmmTimeline = YukkuriMovieMaker.Timeline.Timeline;
 
 namespace SpeechStats.ToolView
 {

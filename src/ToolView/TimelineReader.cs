@@ -4,9 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Windows;
-using YukkuriMovieMaker.Project;
-using YukkuriMovieMaker.Timeline;
-using YmmTimeline = YukkuriMovieMaker.Timeline.Timeline;
 using SpeechStats.Logic;
 
 namespace SpeechStats.ToolView
