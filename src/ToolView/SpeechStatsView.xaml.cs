@@ -1,10 +1,8 @@
-using SpeechStats.Logic;
-using System.Runtime.CompilerServices;
-using System.Windows.Markup;
+using System.Windows.Controls;
 
 namespace SpeechStats.ToolView
 {
-    public partial class SpeechStatsView : System.Windows.Controls.UserControl, System.Windows.Markup.IComponentConnector
+    public partial class SpeechStatsView : UserControl
     {
         public SpeechStatsView()
         {
