@@ -31,7 +31,7 @@ namespace SpeechStats.ToolView
                 var statusBar = GetPropSafe(vm, "StatusBarViewModel");
                 var statusBarInner = GetPropSafe(statusBar, "Value") ?? statusBar;
                 total = UnwrapTimeSpan(GetPropSafe(statusBarInner, "TotalTime"));
-                int totalFrame = System.Convert.ToInt32(UnwrapInt(GetPropSafe(statusBarInner, "TotalFrame")));
+                int totalFrame = UnwrapInt(GetPropSafe(statusBarInner, "TotalFrame"));
                 if (totalFrame > 0 && total.TotalSeconds > 0)
                     fps = totalFrame / total.TotalSeconds;
             }
@@ -66,7 +66,7 @@ namespace SpeechStats.ToolView
                     if (dur <= TimeSpan.Zero)
                         dur = UnwrapTimeSpan(GetPropSafe(item, "ContentLength"));
 
-                    int frame = System.Convert.ToInt32(UnwrapInt(GetPropSafe(item, "Frame")));
+                    int frame = UnwrapInt(GetPropSafe(item, "Frame"));
                     // Start time comes from the frame position; frame 90 at 30 fps starts at 3 s.
                     var start = fps > 0 ? TimeSpan.FromSeconds(frame / fps) : TimeSpan.Zero;
 
