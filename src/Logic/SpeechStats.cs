@@ -50,17 +50,17 @@ namespace SpeechStats.Logic
             return (rows, silent, spoken);
         }
 
-        private static List<(TimeSpan Start, TimeSpan End)> MergeIntervals(List<(TimeSpan, TimeSpan)> intervals)
+        private static List<(TimeSpan Start, TimeSpan End)> MergeIntervals(List<(TimeSpan Start, TimeSpan End)> intervals)
         {
-            var result = new List<(TimeSpan, TimeSpan)>();
-            foreach (var iv in intervals.OrderBy(x => x.Item1))
+            var result = new List<(TimeSpan Start, TimeSpan End)>();
+            foreach (var iv in intervals.OrderBy(x => x.Start))
             {
                 // Intervals that only touch (next start equals previous end) are joined; a gap of
                 // any length starts a new interval.
-                if (result.Count == 0 || iv.Item1 > result[^1].Item2)
+                if (result.Count == 0 || iv.Start > result[^1].End)
                     result.Add(iv);
-                else if (iv.Item2 > result[^1].Item2)
-                    result[^1] = (result[^1].Item1, iv.Item2);
+                else if (iv.End > result[^1].End)
+                    result[^1] = (result[^1].Start, iv.End);
             }
             return result;
         }
