@@ -54,11 +54,10 @@ namespace SpeechStats.ToolView
 
                 // Minutes are not wrapped at 60, so 1 h 5 min 7 s shows as "65:07"; Fmt and
                 // SpeechStatRow.TotalText use the same format.
-                string totalText = $"{(int)total.TotalMinutes}:{total.Seconds:00}";
-                string silentText = $"{(int)silent.TotalMinutes}:{silent.Seconds:00}";
+                string totalText = Fmt(total);
                 SummaryText = rows.Count == 0
                     ? $"セリフが見つかりません（全体 {totalText}）"
-                    : $"全体 {totalText} ／ 発話 {Fmt(spoken)} ／ 無音 {silentText}\n"
+                    : $"全体 {totalText} ／ 発話 {Fmt(spoken)} ／ 無音 {Fmt(silent)}\n"
                       + string.Join("\n", rows.Select(r => $"{r.Character}: {r.TotalText} ({r.RatioText}) ×{r.Count}"));
                 StatusText = $"{rows.Count} キャラ、{segments.Count} セリフを集計";
             }
