@@ -51,7 +51,7 @@ namespace SpeechStats.ToolView
                     // Only items whose type name contains "Voice" count as lines.
                     if (!item.GetType().Name.Contains("Voice", StringComparison.OrdinalIgnoreCase)) continue;
 
-                    string name = GetPropSafe(item, "CharacterName") as string;
+                    string? name = GetPropSafe(item, "CharacterName") as string;
                     if (string.IsNullOrWhiteSpace(name))
                     {
                         var ch = GetPropSafe(item, "Character");
